@@ -91,7 +91,7 @@ namespace TelveVex.NitroLicense
                     // Hashtable stays valid after the native list is freed. A repeated name keeps
                     // the last value read.
                     outputValues[current_nv.name] = current_nv.value;
-                    current = new IntPtr((int)current + unitSize);
+                    current = new IntPtr((long)current + unitSize);
                 }
                 // Freeing happens only after every entry has been copied. Moving it before the
                 // loop would read released memory.
@@ -219,7 +219,7 @@ namespace TelveVex.NitroLicense
                 {
                     // Element i of the outer array is the pointer at list + ptr_size * i. Each
                     // element points to a separate NameValueList header.
-                    IntPtr current = new IntPtr((int)extValueLists.list + ptr_size * i);
+                    IntPtr current = new IntPtr((long)extValueLists.list + ptr_size * i);
                     IntPtr ptrNameValueList = (IntPtr)Marshal.PtrToStructure(current, typeof(System.IntPtr));
 
                     // Each inner list becomes its own Hashtable, so the result keeps one
@@ -229,7 +229,7 @@ namespace TelveVex.NitroLicense
                     
                     for (int j = 0; j < nvl.size; ++j)
                     {
-                        IntPtr current_nv = new IntPtr((int)nvl.data + nv_size * j);
+                        IntPtr current_nv = new IntPtr((long)nvl.data + nv_size * j);
                         NameValue nv = (NameValue)Marshal.PtrToStructure(current_nv, typeof(NameValue));
                         // A repeated name within one inner list keeps the last value. Names in
                         // different inner lists never collide because each list has its own table.
@@ -264,7 +264,7 @@ namespace TelveVex.NitroLicense
                 for (int i = 0; i < size; i++)
                 {
                     Hashtable prod = new Hashtable();
-                    IntPtr current = new IntPtr((int)productList + unitSize * i);
+                    IntPtr current = new IntPtr((long)productList + unitSize * i);
                     Product temp = (Product)Marshal.PtrToStructure(current, typeof(Product));
                     // Each product is exposed as a Hashtable with the fixed keys "productCode" and
                     // "productDescription". Callers look entries up by these exact strings.
@@ -319,7 +319,7 @@ namespace TelveVex.NitroLicense
                 for (int i = 0; i < lists.size; i++)
                 {
                     // Message holds two string pointers. Element i is at list + unitSize * i.
-                    IntPtr current = new IntPtr((int)lists.list + unitSize * i);
+                    IntPtr current = new IntPtr((long)lists.list + unitSize * i);
                     Message temp = (Message)Marshal.PtrToStructure(current, typeof(Message));
                     Hashtable msg = new Hashtable();
                     // The native field msg is stored under the key "message"; the subject keeps
@@ -375,7 +375,7 @@ namespace TelveVex.NitroLicense
                     // fDeleteOld is false because the target block was just allocated and holds
                     // nothing to release.
                     Marshal.StructureToPtr(temp, current, false);
-                    current = new IntPtr((int)current + nvSize);
+                    current = new IntPtr((long)current + nvSize);
                 }
                 
                 // The header is marshalled into its own block because the native side takes a
@@ -433,7 +433,7 @@ namespace TelveVex.NitroLicense
                 {
                     NameValue current_nv = (NameValue)Marshal.PtrToStructure(current, typeof(NameValue));
                     outputValues[current_nv.name] = current_nv.value;
-                    current = new IntPtr((int)current + unitSize);
+                    current = new IntPtr((long)current + unitSize);
                 }
                 outputValuesNameValues = UnmanagedNativeMethods.freeUserValues(outputValuesNameValues);
             }
@@ -489,7 +489,7 @@ namespace TelveVex.NitroLicense
                 {
                     NameValue current_nv = (NameValue)Marshal.PtrToStructure(current, typeof(NameValue));
                     outVals[current_nv.name] = current_nv.value;
-                    current = new IntPtr((int)current + unitSize);
+                    current = new IntPtr((long)current + unitSize);
                 }
                 outputValuesNameValues = UnmanagedNativeMethods.freeUserValues(outputValuesNameValues);
             }
@@ -520,7 +520,7 @@ namespace TelveVex.NitroLicense
                 {
                     NameValue current_nv = (NameValue)Marshal.PtrToStructure(current, typeof(NameValue));
                     outVals[current_nv.name] = current_nv.value;
-                    current = new IntPtr((int)current + unitSize);
+                    current = new IntPtr((long)current + unitSize);
                 }
                 outputValuesNameValues = UnmanagedNativeMethods.freeUserValues(outputValuesNameValues);
             }
@@ -550,7 +550,7 @@ namespace TelveVex.NitroLicense
                 {
                     NameValue current_nv = (NameValue)Marshal.PtrToStructure(current, typeof(NameValue));
                     outProducts[current_nv.name] = current_nv.value;
-                    current = new IntPtr((int)current + unitSize);
+                    current = new IntPtr((long)current + unitSize);
                 }
                 outputValuesNameValues = UnmanagedNativeMethods.freeUserValues(outputValuesNameValues);
             }
@@ -595,7 +595,7 @@ namespace TelveVex.NitroLicense
                 for (int i = 0; i < temp.size; i++)
                 {   
                     retKey[i] = Marshal.ReadByte(current);
-                    current = new IntPtr((int)current + 1);
+                    current = new IntPtr((long)current + 1);
                 }
                 // The key structure is released with freeKey only after every byte has been copied
                 // into retKey.
@@ -641,7 +641,7 @@ namespace TelveVex.NitroLicense
                 {
                     NameValue current_nv = (NameValue)Marshal.PtrToStructure(current, typeof(NameValue));
                     appValues[current_nv.name] = current_nv.value;
-                    current = new IntPtr((int)current + unitSize);
+                    current = new IntPtr((long)current + unitSize);
                 }
                 outputValuesNameValues = UnmanagedNativeMethods.freeUserValues(outputValuesNameValues);
             }
@@ -683,7 +683,7 @@ namespace TelveVex.NitroLicense
                 nv.name = (string)keys.Current;
                 nv.value = (string)data[keys.Current];
                 Marshal.StructureToPtr(nv, current, false);
-                current = new IntPtr((int)current + nvSize);
+                current = new IntPtr((long)current + nvSize);
             }
             int listSize = Marshal.SizeOf(typeof(NameValueList));
             IntPtr dataPtr = Marshal.AllocHGlobal(listSize);
@@ -722,7 +722,7 @@ namespace TelveVex.NitroLicense
                 {
                     NameValue current_nv = (NameValue)Marshal.PtrToStructure(current, typeof(NameValue));
                     outVals[current_nv.name] = current_nv.value;
-                    current = new IntPtr((int)current + unitSize);
+                    current = new IntPtr((long)current + unitSize);
                 }
                 // The session list is released with freeUserValues after all entries are copied,
                 // as with the other name/value lists.
