@@ -611,9 +611,8 @@ namespace TelveVex.NitroLicense {
             if (varname == null)
                 return false;
             // Upper-casing makes the match case-insensitive, so "autorenew" counts as initial.
-            // ToUpper uses the current culture, so under some cultures letters such as 'i' map
-            // differently and the match can fail.
-            varname = varname.ToUpper ();
+            // The invariant culture keeps 'i' as 'I' whatever the current culture is.
+            varname = varname.ToUpperInvariant ();
             for (int i = 0; i < initialVariables.Length; i++) {
                 if (varname == initialVariables[i]) {
                     return true;

@@ -1,3 +1,4 @@
+using System.Globalization;
 using TelveVex.NitroLicense;
 using Xunit;
 
@@ -56,6 +57,17 @@ namespace TelveVex.NitroLicense.Tests
             Assert.True(NLMConstants.IsInitialVariable("APPLINK"));
             Assert.False(NLMConstants.IsInitialVariable("GUID"));
             Assert.False(NLMConstants.IsInitialVariable(null));
+
+            var culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
+                Assert.True(NLMConstants.IsInitialVariable("applink"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
