@@ -332,7 +332,7 @@ namespace TelveVex.NitroLicense
             }
 
             // The native error number is returned whether or not messages were read.
-            return (int)errNo;
+            return errNo;
         }
 
         [SecurityPermission(SecurityAction.Assert, Flags = SecurityPermissionFlag.UnmanagedCode)]
