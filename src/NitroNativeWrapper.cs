@@ -448,21 +448,21 @@ namespace TelveVex.NitroLicense
         [SecurityPermission(SecurityAction.Assert, Flags = SecurityPermissionFlag.UnmanagedCode)]
         internal static string GetCustomValue(string version, string product, string varname)
         {
-            IntPtr outputValuesNameValues = IntPtr.Zero;
+            IntPtr valueData = IntPtr.Zero;
 
              // Unlike the list readers, this call returns the pointer directly and has no status
              // code. A zero pointer yields null.
-             outputValuesNameValues = UnmanagedNativeMethods.getCustomValue(version, product, varname);
+             valueData = UnmanagedNativeMethods.getCustomValue(version, product, varname);
 
-            if (outputValuesNameValues != IntPtr.Zero)
+            if (valueData != IntPtr.Zero)
             {
                 NameValue current_nv = new NameValue();
                 // This overload fills the existing NameValue instance in place. Only the value
                 // field is returned; the name is discarded.
-                Marshal.PtrToStructure(outputValuesNameValues, current_nv);
+                Marshal.PtrToStructure(valueData, current_nv);
                 // A single value is released with freeBuffer, not freeUserValues. Which free
                 // function is used follows the shape the native call returned.
-                outputValuesNameValues = UnmanagedNativeMethods.freeBuffer(outputValuesNameValues);
+                valueData = UnmanagedNativeMethods.freeBuffer(valueData);
                 return current_nv.value;
             }
             return null;
