@@ -143,9 +143,6 @@ namespace TelveVex.NitroLicense
     // getting non-online licenses
     public static int GetManualLicense(string product, string version, string marketSource, string outDirName, string outFileName, out Hashtable licenseRequestInfo)
     {
-      // The callee must assign an out argument anyway, so this null is overwritten on every normal
-      // return.
-      licenseRequestInfo = null;
       return NitroNativeWrapper.GetManualLicense(product, version, marketSource, outDirName, outFileName, out licenseRequestInfo);
     }
 
@@ -180,8 +177,6 @@ namespace TelveVex.NitroLicense
 
     public static int GetCustomValues(string version, string product, out Hashtable customValues)
     {
-      // As in GetManualLicense, the callee overwrites this before any normal return.
-      customValues = null;
       return NitroNativeWrapper.GetCustomValues(version, product, out customValues);
     }
 
